@@ -149,9 +149,8 @@ namespace WaveFileMgr {
 
          this.count = this.lbSourceWaveFiles.SelectedItems.Count;
 
-         // This limit is checked against the number selected in this click, not against the total
-         // already in the selected list.
-         if (this.count >= MAX_NBR_FILES) {
+         // The selected list may hold at most MAX_NBR_FILES entries, counting those already in it.
+         if (this.lbSelectedWaveFiles.Items.Count + this.count > MAX_NBR_FILES) {
             MessageBox.Show("Max # of wave files have been selected.");
             return;
          }
