@@ -323,7 +323,7 @@ namespace WaveFileMgr {
 
                // Need to delete the read-only attribute
 
-               File.SetAttributes(fileName, ~FileAttributes.ReadOnly);
+               File.SetAttributes(fileName, File.GetAttributes(fileName) & ~FileAttributes.ReadOnly);
 
 
                // Try to delete the file
