@@ -15,8 +15,6 @@ namespace WaveFileMgr {
 
          this.tbSourceFolder.Text = "C:\\MED-WaveFiles\\Source Wave Files\\";
          this.tbDestinationFolder.Text = "C:\\MED-WaveFiles\\Converted Wave Files\\";
-         
-         DirectoryInfo dirInfo = new DirectoryInfo(tbSourceFolder.Text);
 
          // The source list is filled only when the default folder already exists; a newly created
          // folder would be empty.
@@ -27,8 +25,6 @@ namespace WaveFileMgr {
             Directory.CreateDirectory(this.tbSourceFolder.Text);
             MessageBox.Show("Default Source folder (" + this.tbSourceFolder.Text + ") was created");
          }
-
-         dirInfo = new DirectoryInfo(this.tbDestinationFolder.Text);
 
          // The destination folder is created here if missing; the copy step also creates it if it
          // is removed later.
