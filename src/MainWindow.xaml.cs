@@ -167,7 +167,6 @@ namespace WaveFileMgr {
       // Remove the selected files from the selected list 
 
       private void btnRemove_Click(object sender, RoutedEventArgs e) {
-         int iStart, iLength;
          int i, j, nbrItems;
          int[] F = new int[MAX_NBR_FILES];
          string[] Line = new string[MAX_NBR_FILES];
@@ -208,12 +207,6 @@ namespace WaveFileMgr {
 
          int cnt = this.lbSelectedWaveFiles.Items.Count;
          for (i = 0; i < cnt; i++) {
-
-            // Get item
-            string selectedWaveFileName = this.lbSelectedWaveFiles.Items[i].ToString();
-            iStart = selectedWaveFileName.IndexOf(" - ");
-            iLength = selectedWaveFileName.IndexOf("]") - iStart - 3;
-            selectedWaveFileName.Substring(iStart + 3, iLength);
 
             // Get item (file nbr and file name)
             KeyValuePair<int, string> item = (KeyValuePair<int, string>) this.lbSelectedWaveFiles.Items[i];
