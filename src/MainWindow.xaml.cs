@@ -346,8 +346,8 @@ namespace WaveFileMgr {
 
             // Each value is " - " followed by the full source path, so the separator sits at index
             // 0. For " - C:\src\a.wav", Substring(3) gives "C:\src\a.wav".
-            var length = item.Value.IndexOf(" - ");
-            var sourceFileName = item.Value.Substring(length + 3);
+            var separatorIndex = item.Value.IndexOf(" - ");
+            var sourceFileName = item.Value.Substring(separatorIndex + 3);
             // The key becomes the destination name. Key 3 gives "WF3.wav", so names have no zero
             // padding and run from WF1 up.
             var destFileName = "WF" + item.Key + ".wav";
