@@ -58,7 +58,7 @@ namespace WaveFileMgr {
          dlg.SelectedPath = this.tbSourceFolder.Text;
 
          if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-            this.tbSourceFolder.Text = dlg.SelectedPath.ToString();
+            this.tbSourceFolder.Text = dlg.SelectedPath;
 
             // A trailing backslash is added because file paths are later built by concatenating
             // the folder text with a file name.
@@ -110,7 +110,7 @@ namespace WaveFileMgr {
          dlg.SelectedPath = this.tbDestinationFolder.Text;
 
          if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-            this.tbDestinationFolder.Text = dlg.SelectedPath.ToString();
+            this.tbDestinationFolder.Text = dlg.SelectedPath;
             // A trailing backslash is added for the same reason: the list file and WF names are
             // appended directly to this text.
             if (!this.tbDestinationFolder.Text.EndsWith("\\")) {
