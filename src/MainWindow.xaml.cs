@@ -168,7 +168,7 @@ namespace WaveFileMgr {
 
       private void btnRemove_Click(object sender, RoutedEventArgs e) {
          int i, j, nbrItems;
-         int[] F = new int[MAX_NBR_FILES];
+         int[] fileNbrs = new int[MAX_NBR_FILES];
          string[] Line = new string[MAX_NBR_FILES];
 
 
@@ -213,7 +213,7 @@ namespace WaveFileMgr {
 
             // Survivors are renumbered 1..n in list order. For keys 1,2,3 with 2 removed, the
             // result is keys 1,2.
-            F[i] = i + 1;
+            fileNbrs[i] = i + 1;
             Line[i] = item.Value;
             // This leaves CurrentFileNbr at n+1, so the next Add continues the sequence. In the
             // example above, the next file added gets 3.
@@ -225,7 +225,7 @@ namespace WaveFileMgr {
          this.lbSelectedWaveFiles.Items.Clear();
 
          for (i = 0; i < cnt; i++) {
-            this.lbSelectedWaveFiles.Items.Add(new KeyValuePair<int, string>(F[i], Line[i]));
+            this.lbSelectedWaveFiles.Items.Add(new KeyValuePair<int, string>(fileNbrs[i], Line[i]));
          }
 
          this.ClearStatusBoxes();
